@@ -67,11 +67,13 @@ public class ClickActions : MonoBehaviour
 		if(action == "startgame")
 		{
 			Application.LoadLevel("main");
+			return;
 		}
 		
 		if(action == "quit")
 		{
 			Application.Quit();
+			return;
 		}
 		
 		
@@ -133,6 +135,9 @@ public class ClickActions : MonoBehaviour
 	
 	public virtual void  MoveBwd()
 	{
+		Debug.Log("Moving backward");
+		StartRumble();
+		iTween.MoveBy(rover, iTween.Hash("z", -4f, "time", 2.0f, "easeType", "linear", "oncomplete", "CanAction", "oncompletetarget", this.gameObject));
 	}
 	
 	public virtual void  RotLeft()
