@@ -49,7 +49,7 @@ namespace UnityEngine
 				b.started = true;
 				Call(b, "Start", null);
 			}
-			foreach (var b in all.Where(b => b.gameObject.components.Contains(b)))
+			foreach (var b in all)
 				Call(b, "Update", null);
 			foreach (var r in routines.Where(r => r.due <= Time.time).ToList())
 			{
