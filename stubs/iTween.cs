@@ -24,7 +24,7 @@ public class iTween : MonoBehaviour
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		Vector3 p = target.transform.position;
-		Begin(target, args, p, new Vector3(Axis(args, "x", p.x), Axis(args, "y", p.y), Axis(args, "z", p.z)), new Vector3(), false);
+		Begin(target, args, p, Axes(args, p), new Vector3(), false);
 	}
 
 	/// <summary>Moves by the amount along the object's own axes.</summary>
@@ -48,9 +48,13 @@ public class iTween : MonoBehaviour
 		Begin(target, args, p, p, target.transform.TransformDirection(Amount(args)), false);
 	}
 
+	/// <summary>The values of the axes named in args; the others as in otherwise.</summary>
+	static Vector3 Axes(Hashtable args, Vector3 otherwise) =>
+		new Vector3(Axis(args, "x", otherwise.x), Axis(args, "y", otherwise.y), Axis(args, "z", otherwise.z));
+
 	static float Axis(Hashtable args, string axis, float otherwise) => args.ContainsKey(axis) ? Convert.ToSingle(args[axis]) : otherwise;
 
-	static Vector3 Amount(Hashtable args) => new Vector3(Axis(args, "x", 0), Axis(args, "y", 0), Axis(args, "z", 0));
+	static Vector3 Amount(Hashtable args) => Axes(args, new Vector3());
 
 	static void Begin(GameObject target, Hashtable args, Vector3 from, Vector3 to, Vector3 peak, bool turn)
 	{
