@@ -131,33 +131,33 @@ public class State : MonoBehaviour
 		
 		GameObject	ass = GameObject.Find("cfoo");
 		
-		iTween.MoveTo(ass, iTween.Hash("y", (float)0, "time", 6.0f, "easeType", "linear"));	
+		iTween.MoveTo(ass, iTween.Hash("y", 0f, "time", 6.0f, "easeType", "linear"));	
 		
 		StartCoroutine(Fizz());
 		
-		yield return new WaitForSeconds((float) (2));
+		yield return new WaitForSeconds(2);
 		
 		StartCoroutine(Fizz());
 		
-		yield return new WaitForSeconds((float) (1));
+		yield return new WaitForSeconds(1);
 		
 		StartCoroutine(Fizz());
 		
-		yield return new WaitForSeconds((float) (1));
+		yield return new WaitForSeconds(1);
 		
 		float y = 0;
 		Vector3 vhsPos = GameObject.Find("vhs").transform.localPosition;
 		vhsPos.y = y ;
 		GameObject.Find("vhs").transform.localPosition = vhsPos;
 		
-		yield return new WaitForSeconds((float) (2));
+		yield return new WaitForSeconds(2);
 		
 		float x = 0;
 		Vector3 nosigPos = GameObject.Find("nosig").transform.localPosition;
 		nosigPos.x = x ;
 		GameObject.Find("nosig").transform.localPosition = nosigPos;
 		
-		yield return new WaitForSeconds((float) (5));
+		yield return new WaitForSeconds(5);
 		Application.LoadLevel("menu");
 	}
 	
@@ -302,34 +302,34 @@ public class State : MonoBehaviour
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = -0.275f;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 0.5);
+		yield return new WaitForSeconds(0.5f);
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = 100;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 0.5);
+		yield return new WaitForSeconds(0.5f);
 				
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = -0.275f;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 0.5);
+		yield return new WaitForSeconds(0.5f);
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = 100;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 0.5);
+		yield return new WaitForSeconds(0.5f);
 		
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = -0.275f;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 0.5);
+		yield return new WaitForSeconds(0.5f);
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = 100;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 0.5);
+		yield return new WaitForSeconds(0.5f);
 		
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = -0.275f;
 		GameObject.Find("txtradwarn").transform.localPosition = pos;
-		yield return new WaitForSeconds((float) 5);
+		yield return new WaitForSeconds(5);
 	
 		pos = GameObject.Find("txtradwarn").transform.localPosition;
 		pos.y = 100;
@@ -346,7 +346,7 @@ public class State : MonoBehaviour
 		Vector3 pos = GameObject.Find("vhs").transform.localPosition;
 		pos.y = z ;
 		GameObject.Find("vhs").transform.localPosition = pos;
-        yield return new WaitForSeconds((float) 0.5);
+        yield return new WaitForSeconds(0.5f);
         z = 20;
 		pos = GameObject.Find("vhs").transform.localPosition;
 		pos.y = z ;
