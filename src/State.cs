@@ -33,16 +33,14 @@ public class State : MonoBehaviour
 		// 200, out of the way.
 		if(key1 == 180 && key2 == 90)
 		{
-			float z = - 0.0131f;
 			Vector3 pos = GameObject.Find("zzbutton").transform.localPosition;
-			pos.z = z ;
+			pos.z = -0.0131f;
 			GameObject.Find("zzbutton").transform.localPosition = pos;
 		}
 		else
 		{
-			 int  z = 200;
 			Vector3 pos = GameObject.Find("zzbutton").transform.localPosition;
-			pos.z = z ;
+			pos.z = 200;
 			GameObject.Find("zzbutton").transform.localPosition = pos;
 		}
 	}
@@ -145,16 +143,14 @@ public class State : MonoBehaviour
 		
 		yield return new WaitForSeconds(1);
 		
-		float y = 0;
 		Vector3 vhsPos = GameObject.Find("vhs").transform.localPosition;
-		vhsPos.y = y ;
+		vhsPos.y = 0;
 		GameObject.Find("vhs").transform.localPosition = vhsPos;
 		
 		yield return new WaitForSeconds(2);
 		
-		float x = 0;
 		Vector3 nosigPos = GameObject.Find("nosig").transform.localPosition;
-		nosigPos.x = x ;
+		nosigPos.x = 0;
 		GameObject.Find("nosig").transform.localPosition = nosigPos;
 		
 		yield return new WaitForSeconds(5);
@@ -172,9 +168,8 @@ public class State : MonoBehaviour
 		// Reaching bridge position 3 arms the final door and brings its button into place at y =
 		// 0.
 		finaltrigger = true;
-		float y = 0;
 		Vector3 buttonPos = GameObject.Find("fdoorbutton").transform.localPosition;
-		buttonPos.y = y ;
+		buttonPos.y = 0;
 		GameObject.Find("fdoorbutton").transform.localPosition = buttonPos;
 	}
 	
@@ -188,9 +183,8 @@ public class State : MonoBehaviour
 			return;
 		}
 		
-        int  z = 100;
 		Vector3 activePos = GameObject.Find("key1active").transform.position;
-		activePos.y = z ;
+		activePos.y = 100;
 		GameObject.Find("key1active").transform.position = activePos;
 		
 		keyrotating = true;
@@ -219,9 +213,8 @@ public class State : MonoBehaviour
 			return;
 		}
 		
-        int  z = 100;
 		Vector3 activePos = GameObject.Find("key2active").transform.position;
-		activePos.y = z ;
+		activePos.y = 100;
 		GameObject.Find("key2active").transform.position = activePos;
 		
 		keyrotating = true;
@@ -241,17 +234,15 @@ public class State : MonoBehaviour
 	{
 		if(key1 == 180)
 		{
-			float z = 0;
 			Vector3 activePos = GameObject.Find("key1active").transform.position;
-			activePos.y = z ;
+			activePos.y = 0;
 			GameObject.Find("key1active").transform.position = activePos;
 			StartCoroutine(Fizz());
 		}
 		else
 		{
-		    int	 z = 100;
 			Vector3 activePos = GameObject.Find("key1active").transform.position;
-			activePos.y = z ;
+			activePos.y = 100;
 			GameObject.Find("key1active").transform.position = activePos;
 		}
 		
@@ -269,17 +260,15 @@ public class State : MonoBehaviour
 	{
 		if(key2 == 90)
 		{
-			float z = 0;
 			Vector3 activePos = GameObject.Find("key2active").transform.position;
-			activePos.y = z ;
+			activePos.y = 0;
 			GameObject.Find("key2active").transform.position = activePos;
 			StartCoroutine(Fizz());
 		}
 		else
 		{
-            int z = 100;
 			Vector3 activePos = GameObject.Find("key2active").transform.position;
-			activePos.y = z ;
+			activePos.y = 100;
 			GameObject.Find("key2active").transform.position = activePos;
 		}
 		
@@ -342,14 +331,12 @@ public class State : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Fizz()
 	{
-        int z = 0;
 		Vector3 pos = GameObject.Find("vhs").transform.localPosition;
-		pos.y = z ;
+		pos.y = 0;
 		GameObject.Find("vhs").transform.localPosition = pos;
         yield return new WaitForSeconds(0.5f);
-        z = 20;
 		pos = GameObject.Find("vhs").transform.localPosition;
-		pos.y = z ;
+		pos.y = 20;
 		GameObject.Find("vhs").transform.localPosition = pos;
 	}
 	
