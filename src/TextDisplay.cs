@@ -60,8 +60,8 @@ public class TextDisplay : MonoBehaviour
 			if(state.key1 == 180 && state.key2 == 90)
 			{
 				float dist = Vector3.Distance(GameObject.Find("roverbase").transform.position, GameObject.Find("chbutton").transform.position);
-				float hmm = 48.22f - dist;
-				txt = "rad: " + (hmm + rnum);
+				float rad = 48.22f - dist;
+				txt = "rad: " + (rad + rnum);
 			}
 			else
 			{
