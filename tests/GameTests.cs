@@ -1,4 +1,4 @@
-// One test a job of the game, through the scenes and clicks of example/, then the rules they rest on.
+// Tests of what the game does, through the scenes and clicks of example/, then the rules it rests on.
 // The engine stand-in is static, so the tests share one class and run one at a time.
 using System.Linq;
 using UnityEngine;
